@@ -276,7 +276,7 @@ namespace WorkClock
 
 		public static string GetPreferredSkin()
 		{
-			return "";
+			return GetRegistryStringValue(REGKEY_PREFERRED_SKIN, "");
 		}
 
 		public static void SetPreferredSkin(string skinName)

@@ -5,6 +5,15 @@ using System.Runtime.InteropServices;
 
 namespace WorkClock
 {
+	public class WorkClockMain
+	{
+		[STAThread]
+		static void Main()
+		{
+			Application.Run(new Form1());
+		}
+	}
+
 	/// <summary>
 	/// Fields must stay in this order and these sizes to match the native layout. cbSize has to be
 	/// set to the struct size before the call.

@@ -70,6 +70,8 @@ namespace WorkClock
 			_database.ReadXml(_dbFilename);
 
 			_tasks = new WorkTaskCollection();
+			// A file with no task for the user leaves no current task.
+			_currentWorkTask = null;
 
 			int userid = GetUserId(_username);
 			if (userid != -1) {

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace WorkClock
+{
+	/// <summary>
+	/// The tasks WorkManager keeps for the loaded user, in the order they were added.
+	/// </summary>
+	public class WorkTaskCollection : List<WorkTask>
+	{
+	}
+}
