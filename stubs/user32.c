@@ -1,7 +1,8 @@
 /*
  * Stand-in for user32.dll on this Linux machine: only GetLastInputInfo, which IdleTime calls.
- * dwTime is the time of the last keyboard or mouse input on Mono's Environment.TickCount clock
- * (CLOCK_MONOTONIC in ms), found from the X server's idle time (XScreenSaverQueryInfo).
+ * dwTime is the time of the last keyboard or mouse input on Mono's Environment.TickCount clock,
+ * found from the X server's idle time (XScreenSaverQueryInfo). CLOCK_MONOTONIC_COARSE in ms, as
+ * plain CLOCK_MONOTONIC runs a few ms ahead of TickCount and gave small negative idle times.
  * Built into libuser32.so, which Mono loads for [DllImport("user32.dll")].
  */
 #include <time.h>
@@ -34,7 +35,7 @@ int GetLastInputInfo(LASTINPUTINFO *plii)
 		XFree(info);
 		return 0;
 	}
-	clock_gettime(CLOCK_MONOTONIC, &now);
+	clock_gettime(CLOCK_MONOTONIC_COARSE, &now);
 	nowMs = (unsigned long long)now.tv_sec * 1000 + now.tv_nsec / 1000000;
 	plii->dwTime = (unsigned int)(nowMs - info->idle);
 	XFree(info);
