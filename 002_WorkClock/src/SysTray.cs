@@ -62,10 +62,11 @@ namespace WorkClock
 		public SysTray(Form form)
 		{
 			_notifyIcon = new NotifyIcon();
-			_notifyIcon.Click += new EventHandler(notifyIcon_Click);
+			_notifyIcon.MouseClick += new MouseEventHandler(notifyIcon_MouseClick);
 			_notifyIcon.DoubleClick += new EventHandler(notifyIcon_DoubleClick);
-			// Left to its finalizer, the icon would be disposed after the display is gone.
-			form.Closed += new EventHandler(form_Closed);
+			// Left to its finalizer, the icon would be disposed after the display is gone. Mono's
+			// Application.Exit disposes the form without raising Closed.
+			form.Disposed += new EventHandler(form_Disposed);
 		}
 
 		private void UpdateIcon()
@@ -77,9 +78,10 @@ namespace WorkClock
 			}
 		}
 
-		private void notifyIcon_Click(object sender, EventArgs e)
+		private void notifyIcon_MouseClick(object sender, MouseEventArgs e)
 		{
-			if (Click != null)
+			// The right button opens the menu, and Mono reports its click once the menu is done.
+			if (e.Button == MouseButtons.Left && Click != null)
 				Click(this, e);
 		}
 
@@ -89,7 +91,7 @@ namespace WorkClock
 				DoubleClick(this, e);
 		}
 
-		private void form_Closed(object sender, EventArgs e)
+		private void form_Disposed(object sender, EventArgs e)
 		{
 			_notifyIcon.Visible = false;
 			_notifyIcon.Dispose();

@@ -74,12 +74,16 @@ namespace WorkClock.Tests
                 {
                     SysTray tray = Ui.Field<SysTray>(form, "_tray");
                     NotifyIcon icon = Ui.Field<NotifyIcon>(tray, "_notifyIcon");
-                    MethodInfo onClick = typeof(NotifyIcon).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                    MethodInfo onMouseClick = typeof(NotifyIcon).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Action<MouseButtons> click = button => onMouseClick.Invoke(icon, new object[] { new MouseEventArgs(button, 1, 0, 0, 0) });
                     Assert.True(icon.Visible);
 
-                    onClick.Invoke(icon, new object[] { EventArgs.Empty });
+                    click(MouseButtons.Left);
                     Assert.False(form.Visible);
-                    onClick.Invoke(icon, new object[] { EventArgs.Empty });
+                    click(MouseButtons.Left);
+                    Assert.True(form.Visible);
+                    // A right click opens the menu and leaves the window as it is.
+                    click(MouseButtons.Right);
                     Assert.True(form.Visible);
 
                     // The stopped task shows image 1; starting it shows image 0.
