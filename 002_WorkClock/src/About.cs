@@ -1,7 +1,6 @@
 namespace WorkClock
 {
     using System;
-    using System.ComponentModel;
     using System.Windows.Forms;
 
     /// <summary>
@@ -9,25 +8,12 @@ namespace WorkClock
     /// </summary>
     public class About : Form
     {
-        private System.ComponentModel.Container components = null;
         private System.Windows.Forms.Label lblName;
         private System.Windows.Forms.Button btnOK;
 
         public About()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose( bool disposing )
-        {
-            if( disposing )
-            {
-                if(components != null)
-                {
-                    components.Dispose();
-                }
-            }
-            base.Dispose( disposing );
         }
 
         #region Windows Form Designer generated code

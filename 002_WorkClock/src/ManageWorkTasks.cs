@@ -1,7 +1,6 @@
 namespace WorkClock
 {
     using System;
-    using System.ComponentModel;
     using System.Windows.Forms;
 
     /// <summary>
@@ -12,7 +11,6 @@ namespace WorkClock
     {
         private WorkManager _workManager = null;
         private WorkTask _currentWorkTask = null;
-        private System.ComponentModel.Container components = null;
         private System.Windows.Forms.ListBox lstTasks;
         private System.Windows.Forms.Label lblName;
         private System.Windows.Forms.TextBox tbName;
@@ -39,18 +37,6 @@ namespace WorkClock
             _workManager = manager;
             _currentWorkTask = current;
             FillTasks(current);
-        }
-
-        protected override void Dispose( bool disposing )
-        {
-            if( disposing )
-            {
-                if(components != null)
-                {
-                    components.Dispose();
-                }
-            }
-            base.Dispose( disposing );
         }
 
         #region Windows Form Designer generated code

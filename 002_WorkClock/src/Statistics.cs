@@ -1,7 +1,6 @@
 namespace WorkClock
 {
     using System;
-    using System.ComponentModel;
     using System.Windows.Forms;
 
     /// <summary>
@@ -11,7 +10,6 @@ namespace WorkClock
     public class Statistics : Form
     {
         private WorkManager _workManager = null;
-        private System.ComponentModel.Container components = null;
         private System.Windows.Forms.Label lblFrom;
         private System.Windows.Forms.DateTimePicker dtpFrom;
         private System.Windows.Forms.Label lblTo;
@@ -34,18 +32,6 @@ namespace WorkClock
             // Wired after the dates are set, so the rows are filled once here.
             dtpFrom.ValueChanged += new System.EventHandler(this.dtp_ValueChanged);
             dtpTo.ValueChanged += new System.EventHandler(this.dtp_ValueChanged);
-        }
-
-        protected override void Dispose( bool disposing )
-        {
-            if( disposing )
-            {
-                if(components != null)
-                {
-                    components.Dispose();
-                }
-            }
-            base.Dispose( disposing );
         }
 
         #region Windows Form Designer generated code
