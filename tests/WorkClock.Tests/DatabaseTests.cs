@@ -24,7 +24,7 @@ namespace WorkClock.Tests
             return manager;
         }
 
-        private static WorkManager Reopen(string file)
+        public static WorkManager Reopen(string file)
         {
             WorkManager manager = new WorkManager("default");
             manager.OpenDataBase(file, "default");

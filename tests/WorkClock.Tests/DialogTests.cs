@@ -7,13 +7,6 @@ namespace WorkClock.Tests
 {
     public class DialogTests
     {
-        private static WorkManager Reopen(string file)
-        {
-            WorkManager manager = new WorkManager("default");
-            manager.OpenDataBase(file, "default");
-            return manager;
-        }
-
         [Fact]
         public void ManageWorkTasksMakesATaskAndRefusesAnEmptyOrTakenName()
         {
@@ -41,7 +34,7 @@ namespace WorkClock.Tests
                 Assert.Equal("Write", task.Name);
                 Assert.Same(task, dialog.CurrentWorkTask);
             });
-            WorkTask saved = Assert.Single(Reopen(file).WorkTasks);
+            WorkTask saved = Assert.Single(DatabaseTests.Reopen(file).WorkTasks);
             Assert.Equal("the manual", saved.Description);
         }
 
@@ -67,14 +60,14 @@ namespace WorkClock.Tests
                     Ui.Field<TextBox>(dialog, "tbName").Text = "Edit";
                     Ui.Field<Button>(dialog, "btnSave").PerformClick();
                     Assert.Equal("Edit", first.Name);
-                    Assert.Equal(new[] { "Edit", "Read" }, Reopen(file).WorkTasks.Select(t => t.Name));
+                    Assert.Equal(new[] { "Edit", "Read" }, DatabaseTests.Reopen(file).WorkTasks.Select(t => t.Name));
 
                     Ui.Field<Button>(dialog, "btnDelete").PerformClick();
                     Assert.Null(dialog.CurrentWorkTask);
                 }
                 finally { dialog.Close(); }
             });
-            WorkTask left = Assert.Single(Reopen(file).WorkTasks);
+            WorkTask left = Assert.Single(DatabaseTests.Reopen(file).WorkTasks);
             Assert.Equal("Read", left.Name);
             Assert.DoesNotContain("time_interval", System.IO.File.ReadAllText(file));
         }
@@ -111,7 +104,7 @@ namespace WorkClock.Tests
             });
             WorkTimeInterval interval = Assert.Single(task.TimeIntervals);
             Assert.Equal(TimeSpan.FromHours(2), interval.Duration());
-            Assert.Equal(TimeSpan.FromHours(2), Reopen(file).WorkTasks[0].GetCurrentDuration());
+            Assert.Equal(TimeSpan.FromHours(2), DatabaseTests.Reopen(file).WorkTasks[0].GetCurrentDuration());
         }
 
         [Fact]
