@@ -54,7 +54,7 @@ namespace WorkClock
 			lblTime.Left = 2;
 			lblTime.Top = 1;
 			lblTime.Width = 86;
-			lblTime.Height = 22;
+			lblTime.Height = 23;
 			lblTime.BorderStyle = BorderStyle.None;
 			lblTime.TextAlign = ContentAlignment.MiddleCenter;
 			lblTime.Font = new Font("Microsoft Sans Serif", 14);
@@ -75,7 +75,7 @@ namespace WorkClock
 			lblTime.Left = 8;
 			lblTime.Top = 24;
 			lblTime.Width = 112;
-			lblTime.Height = 22;	
+			lblTime.Height = 26;	
 			lblTime.BorderStyle = BorderStyle.None;
 			lblTime.TextAlign = ContentAlignment.MiddleCenter;
 			lblTime.Font = new Font("Microsoft Sans Serif", 16);	
@@ -419,7 +419,7 @@ namespace WorkClock
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "Form1";
             this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "Form1";
             this.TopMost = true;
             this.MouseEnter += new System.EventHandler(this.Form1_MouseEnter);
