@@ -37,21 +37,30 @@ namespace WorkClock.Tests
         }
 
         /// <summary>
-        /// Runs action, closing each message box it shows; gives the boxes' captions.
+        /// Runs action, handing each form it shows whose type is named formType to answer, as a
+        /// user answers a dialog.
         /// </summary>
-        public static List<string> ClosingMessageBoxes(Action action)
+        public static void Answering(string formType, Action<Form> answer, Action action)
         {
-            List<string> shown = new List<string>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
             timer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    if (f.GetType().Name == "MessageBoxForm") { shown.Add(f.Text); f.Close(); }
+                    if (f.GetType().Name == formType) answer(f);
             };
             timer.Start();
             try { action(); }
             finally { timer.Dispose(); }
+        }
+
+        /// <summary>
+        /// Runs action, closing each message box it shows; gives the boxes' captions.
+        /// </summary>
+        public static List<string> ClosingMessageBoxes(Action action)
+        {
+            List<string> shown = new List<string>();
+            Answering("MessageBoxForm", f => { shown.Add(f.Text); f.Close(); }, action);
             return shown;
         }
 
