@@ -331,7 +331,7 @@ namespace WorkClock
             foreach (WorkTimeInterval w in _timeIntervals)
             {
                 // A closed interval within the day counts fully. One crossing midnight counts only
-                // its part inside the day.
+                // its part inside the day, and one covering the whole day counts the whole day.
                 if (w.StartTime.Date == currentDate.Date
                     && w.StopTime.Date == currentDate.Date && w.StartTime != w.StopTime)
                 {
@@ -347,6 +347,12 @@ namespace WorkClock
                         && w.StopTime.Date != currentDate.Date)
                 {
                     TimeSpan tmp = WorkTimeInterval.GetWorkTimeDuration(w.StartTime, currentDate.Date.AddDays(1));
+                    duration = duration.Add(tmp);
+                }
+                else if (w.StartTime.Date < currentDate.Date
+                        && w.StopTime.Date > currentDate.Date)
+                {
+                    TimeSpan tmp = WorkTimeInterval.GetWorkTimeDuration(currentDate.Date, currentDate.Date.AddDays(1));
                     duration = duration.Add(tmp);
                 }
                 else if (w.StartTime == w.StopTime)              
@@ -373,8 +379,8 @@ namespace WorkClock
         {
             _taskId = -1;
             DataRow newTask;
-            // Both constructors start with a placeholder start time that is replaced when the
-            // first interval is started.
+            // Both constructors start with a placeholder start time that the earliest interval,
+            // loaded, added or started, replaces.
             _statTime = DateTime.Parse(TimeSpan.Zero.ToString());
             _started = false;
 
@@ -446,6 +452,9 @@ namespace WorkClock
                     	// Inserting at the position found keeps the list in time order, which
                     	// IntervalOverlapps relies on.
                     	_timeIntervals.Insert(insertPos,timeInterval);
+                    	// The earliest interval gives the task's start time.
+                    	if (insertPos == 0)
+                    	    _statTime = timeInterval.StartTime;
 						//When you open a file the intervals come sorted by date
 						//So when you (insert the first item) it's always with stop
 						//time == start time, this is when you are recording
@@ -566,6 +575,9 @@ namespace WorkClock
 				// The new interval is built with the data set and task id, and it is inserted at
 				// pos so the order stays sorted.
 				_timeIntervals.Insert(pos,newInterval);
+				// An interval added before all the others gives the task's start time.
+				if (pos == 0)
+					_statTime = startDate;
 				return true;
 			}
 			else

@@ -57,6 +57,7 @@ namespace WorkClock.Tests
             WorkTimeInterval interval = Assert.Single(loaded.TimeIntervals);
             Assert.InRange((interval.StartTime - task.TimeIntervals[0].StartTime).Duration().TotalMilliseconds, 0, 1);
             Assert.InRange((interval.StopTime - task.TimeIntervals[0].StopTime).Duration().TotalMilliseconds, 0, 1);
+            Assert.Equal(interval.StartTime, loaded.StartTime);
 
             // The reopened file runs on: a new task takes an id of its own, so the intervals stay apart.
             WorkTask second = reopened.CreateNewWorkTask("Read", "");
@@ -120,12 +121,14 @@ namespace WorkClock.Tests
         public void DurationsClipIntervalsToTheDayAndTheWindow()
         {
             DateTime day = new DateTime(2020, 3, 10);
-            // 22:00 to 02:00 the next day, then 10:00 to 11:00 that day.
-            WorkTask task = TaskWith(day.AddHours(22), day.AddHours(26), day.AddHours(34), day.AddHours(35));
+            // 22:00 to 02:00 the next day, then 10:00 to 11:00 that day; later, two nights and the day between.
+            WorkTask task = TaskWith(day.AddHours(22), day.AddHours(26), day.AddHours(34), day.AddHours(35),
+                day.AddDays(10).AddHours(22), day.AddDays(12).AddHours(2));
 
             Assert.Equal(TimeSpan.FromHours(2), task.GetDailyDuration(day.AddHours(12)));
             Assert.Equal(TimeSpan.FromHours(3), task.GetDailyDuration(day.AddDays(1).AddHours(12)));
             Assert.Equal(TimeSpan.Zero, task.GetDailyDuration(day.AddDays(2)));
+            Assert.Equal(TimeSpan.FromHours(24), task.GetDailyDuration(day.AddDays(11).AddHours(12)));
 
             Assert.Equal(TimeSpan.FromHours(1), task.GetTimeIntervalDuration(day.AddHours(20), day.AddHours(23)));
             Assert.Equal(TimeSpan.FromHours(2), task.GetTimeIntervalDuration(day.AddHours(23), day.AddHours(25)));
@@ -152,9 +155,14 @@ namespace WorkClock.Tests
             Assert.False(task.AddInterval(day.AddHours(9), day.AddHours(10)));
             Assert.Equal(3, task.TimeIntervals.Count);
 
+            // The earliest interval gives the task's start.
+            Assert.Equal(day.AddHours(10), task.StartTime);
+            Assert.True(task.AddInterval(day.AddHours(8), day.AddHours(9)));
+            Assert.Equal(day.AddHours(8), task.StartTime);
+
             task.Start();
             Assert.False(task.AddInterval(DateTime.Now.AddHours(1), DateTime.Now.AddHours(2)));
-            Assert.Equal(4, task.TimeIntervals.Count);
+            Assert.Equal(5, task.TimeIntervals.Count);
         }
     }
 }
