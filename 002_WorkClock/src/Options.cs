@@ -101,7 +101,7 @@ namespace WorkClock
             }
             tbAlarmFile.Text = _settings.IdleAlarmTimeFile;
             // The time is kept in milliseconds and shown in minutes, for example 300000 becomes 5.
-            // NumericUpDown.Value throws unless the result lies within 1 to 216000, so the stored
+            // NumericUpDown.Value throws unless the result lies within 1 to 35791, so the stored
             // time must be at least one minute.
             nudIdleTime.Value = Convert.ToInt32(_settings.IdleAlarmTime / 60000);
             cbAskToStopBeforeClose.Checked = _settings.AskToStopBeforeClosing;
@@ -606,7 +606,7 @@ namespace WorkClock
             // 
             this.nudIdleTime.Location = new System.Drawing.Point(136, 128);
             this.nudIdleTime.Maximum = new System.Decimal(new int[] {
-                                                                        216000,
+                                                                        35791,
                                                                         0,
                                                                         0,
                                                                         0});
@@ -624,6 +624,7 @@ namespace WorkClock
                                                                       0,
                                                                       0,
                                                                       0});
+            this.nudIdleTime.ValueChanged += new System.EventHandler(this.nudIdleTime_ValueChanged);
             // 
             // cbEnableAlarmTime
             // 
@@ -713,7 +714,8 @@ namespace WorkClock
             _settings.AllowOneRunningTask = cbStopBeforeStart.Checked;
             _settings.IdleAlarmTimeFile = tbAlarmFile.Text;
             _settings.IdleAlarmTimeEnabled = cbEnableAlarmTime.Checked;
-            // Minutes are turned back into milliseconds, for example 5 becomes 300000.
+            // Minutes are turned back into milliseconds, for example 5 becomes 300000. The box's
+            // maximum, 35791 minutes, is the most that still fits in an int.
             _settings.IdleAlarmTime = Convert.ToInt32(nudIdleTime.Value * 60000);
 
             // Only R, G and B are stored, so any alpha on a panel colour is dropped.
@@ -862,6 +864,12 @@ namespace WorkClock
                 lblIdleTime.Enabled = false;
                 btnPlayWav.Enabled = false;
             }        
+            btnApply.Enabled=true;
+        }
+
+        private void nudIdleTime_ValueChanged(object sender, System.EventArgs e)
+        {
+            btnApply.Enabled=true;
         }
 
         private void tbAlarmFile_TextChanged(object sender, System.EventArgs e)

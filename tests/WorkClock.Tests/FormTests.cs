@@ -266,7 +266,9 @@ namespace WorkClock.Tests
                     {
                         applyAtFirst = Ui.Field<Button>(dialog, "btnApply").Enabled;
                         Ui.Field<CheckBox>(dialog, "cbEnableAlarmTime").Checked = true;
-                        Ui.Field<NumericUpDown>(dialog, "nudIdleTime").Value = 2;
+                        // The most minutes the box takes must still fit the millisecond setting.
+                        NumericUpDown minutes = Ui.Field<NumericUpDown>(dialog, "nudIdleTime");
+                        minutes.Value = minutes.Maximum;
                         Ui.Field<TrackBar>(dialog, "trkbFocusedOpacity").Value = 40;
                         Ui.Field<CheckBox>(dialog, "cbStopBeforeStart").Checked = true;
                         applyAfterChange = Ui.Field<Button>(dialog, "btnApply").Enabled;
@@ -276,7 +278,7 @@ namespace WorkClock.Tests
                     Assert.True(applyAfterChange);
                     string[] stored = File.ReadAllLines(ConfigIni);
                     Assert.Contains("IdleAlarmTimeEnabled=True", stored);
-                    Assert.Contains("IdleAlarmTime=120000", stored);
+                    Assert.Contains("IdleAlarmTime=2147460000", stored);
                     Assert.Contains("OpacityFocused=0.4", stored);
                     Assert.Contains("AllowOneRunningTask=True", stored);
 
