@@ -667,8 +667,12 @@ namespace WorkClock
         private void Form1_Closing(object sender, CancelEventArgs e)
 		{
 			bool res = CloseApplication();
-            // A false result keeps the form open.
-            if (res==false) e.Cancel = true;
+            // A false result keeps the form open, and its clock running again.
+            if (res==false)
+            {
+                e.Cancel = true;
+                UpdateTime();
+            }
         }
 		
 		private bool SaveDatabaseWithNewFilename()
@@ -793,6 +797,7 @@ namespace WorkClock
         {
             Statistics st = new Statistics(this._workManager);
             st.ShowDialog(this);
+            st.Dispose();
         }
 
         private void menuItemOpen_Click(object sender, EventArgs e)
@@ -822,6 +827,7 @@ namespace WorkClock
                 _workManager.CurrentWorkTask = mwt.CurrentWorkTask;
                 UpdateTime();
             }
+            mwt.Dispose();
         }
 
         private void menuItemCurrentTask_Click(object sender, EventArgs e)
@@ -830,6 +836,7 @@ namespace WorkClock
             {
                 EditWorkIntervals ech = new EditWorkIntervals(_workManager,_workManager.CurrentWorkTask);
                 ech.ShowDialog(this);
+                ech.Dispose();
                 UpdateTime();
             }
         }
@@ -857,8 +864,9 @@ namespace WorkClock
             timerTheTimer.Enabled = false;
             Options op = new Options(_settings);
             op.ShowDialog(this);
+            op.Dispose();
             this.UpdateTime();
-            timerTheTimer.Enabled = true;
+            timerTheTimer.Enabled = oldStat;
         }
 
         private void menuItemExit_Click(object sender, EventArgs e)
@@ -875,6 +883,7 @@ namespace WorkClock
 		{
 			About abf = new About();
 			abf.ShowDialog();
+			abf.Dispose();
 		}
 
 		private void menuItemHelpTopics_Click(object sender, System.EventArgs e)

@@ -325,6 +325,7 @@ namespace WorkClock
 
 			RegistryKey rk = Registry.CurrentUser.OpenSubKey(REGPATH_RUN_TRAY_ON_STARTUP);
 			string val = rk.GetValue(REGKEY_RUN_TRAY_ON_STARTUP) as string;
+			rk.Close();
 			if (val == null)
 				return false;
 

@@ -451,7 +451,8 @@ namespace WorkClock
 		/// <summary>
 		/// Loads every key=value line into a fresh table, so no keys remain from earlier state.
 		/// Only the first '=' splits a line, which keeps values that themselves contain '=' intact.
-		/// A line with no '=' gives an index of -1, and Substring then throws.
+		/// A line with no '=', such as a blank one, is skipped. The file is closed even if a read
+		/// fails.
 		/// </summary>
 		private void OpenSettings(){
 			
@@ -461,17 +462,22 @@ namespace WorkClock
 		
 			string line="";
 
-			while((line=tr.ReadLine())!=null){
-				int index=line.IndexOf('=');
-				// index is the position of the first '='. For "WindowLocationX=100" index is 15,
-				// so the field is "WindowLocationX".
-				string field=line.Substring(0,index);
-				// The length is Length-1-index, which takes everything after the '='. For
-				// "WindowLocationX=100" (Length 19, index 15) the length is 3, giving "100".
-				string val = line.Substring(index+1,line.Length-1-index);
-				SetValue(field, val);
+			try{
+				while((line=tr.ReadLine())!=null){
+					int index=line.IndexOf('=');
+					if(index<0) continue;
+					// index is the position of the first '='. For "WindowLocationX=100" index is 15,
+					// so the field is "WindowLocationX".
+					string field=line.Substring(0,index);
+					// The length is Length-1-index, which takes everything after the '='. For
+					// "WindowLocationX=100" (Length 19, index 15) the length is 3, giving "100".
+					string val = line.Substring(index+1,line.Length-1-index);
+					SetValue(field, val);
+				}
 			}
-			tr.Close();	
+			finally{
+				tr.Close();	
+			}
 		}
 
 		/// <summary>
