@@ -12,7 +12,7 @@ namespace WorkClock
         private DataSet _database;
         private int _userid;
         private string _taskName;
-        private DateTime _statTime;
+        private DateTime _startTime;
         private string _taskDescription;
         private WorkTimeIntervalCollection _timeIntervals;
         private bool _started;
@@ -33,7 +33,7 @@ namespace WorkClock
         {
             get
             {
-                return _statTime;
+                return _startTime;
             }
         }
 
@@ -83,7 +83,7 @@ namespace WorkClock
                 // The first interval ever added fixes the task's start time; later Start calls
                 // leave it unchanged.
                 if (_timeIntervals.Count == 1)
-                    _statTime = _currentTimeInterval.StartTime;
+                    _startTime = _currentTimeInterval.StartTime;
 
                 _started = true;
             }
@@ -102,9 +102,7 @@ namespace WorkClock
 
         public TimeSpan GetCurrentDuration()
         {
-            TimeSpan duration = new TimeSpan(0);
-
-            duration = TimeSpan.Zero;
+            TimeSpan duration = TimeSpan.Zero;
             foreach (WorkTimeInterval w in _timeIntervals)
             {
                 duration = duration.Add(w.Duration());
@@ -126,9 +124,9 @@ namespace WorkClock
 
             // Whole days are folded into the hours field so the hours can exceed 23, e.g. 1 day
             // 2:05:09 gives "26:05:09".
-            int days = (timeSpan.Days * 24) + timeSpan.Hours;
+            int totalHours = (timeSpan.Days * 24) + timeSpan.Hours;
 
-            string hours = this.GetZeroPrefixNumberFormat(days);
+            string hours = this.GetZeroPrefixNumberFormat(totalHours);
 
             string minutes = this.GetZeroPrefixNumberFormat(timeSpan.Minutes);
 
@@ -155,9 +153,9 @@ namespace WorkClock
         {
             TimeSpan timeSpan = GetDailyDuration(currentDate);
 
-            int days = (timeSpan.Days * 24) + timeSpan.Hours;
+            int totalHours = (timeSpan.Days * 24) + timeSpan.Hours;
 
-            string hours = this.GetZeroPrefixNumberFormat(days);
+            string hours = this.GetZeroPrefixNumberFormat(totalHours);
 
             string minutes = this.GetZeroPrefixNumberFormat(timeSpan.Minutes);
 
@@ -170,9 +168,9 @@ namespace WorkClock
         {
             TimeSpan timeSpan = GetTimeIntervalDuration(startTime, endTime);
 
-            int days = (timeSpan.Days * 24) + timeSpan.Hours;
+            int totalHours = (timeSpan.Days * 24) + timeSpan.Hours;
 
-            string hours = this.GetZeroPrefixNumberFormat(days);
+            string hours = this.GetZeroPrefixNumberFormat(totalHours);
 
             string minutes = this.GetZeroPrefixNumberFormat(timeSpan.Minutes);
 
@@ -185,9 +183,9 @@ namespace WorkClock
         {
             TimeSpan timeSpan = GetAveragePerDayDurationForInterval(startTime, endTime);
 
-            int days = (timeSpan.Days * 24) + timeSpan.Hours;
+            int totalHours = (timeSpan.Days * 24) + timeSpan.Hours;
 
-            string hours = this.GetZeroPrefixNumberFormat(days);
+            string hours = this.GetZeroPrefixNumberFormat(totalHours);
 
             string minutes = this.GetZeroPrefixNumberFormat(timeSpan.Minutes);
 
@@ -220,24 +218,20 @@ namespace WorkClock
             if (dayCount == 0)
                 return TimeSpan.Zero;
             else
-                return new TimeSpan(Convert.ToInt64(timeSpan.Ticks / dayCount));
+                return new TimeSpan(timeSpan.Ticks / dayCount);
         }
 
         public  TimeSpan GetDurationForADay(DateTime day)
         {
-            TimeSpan timeSpan = TimeSpan.Zero;
             // Midnight of the given day, so the window is exactly that calendar day.
             DateTime iterDay = new DateTime(day.Year, day.Month, day.Day, 0, 0, 0);
-            timeSpan = GetTimeIntervalDuration(iterDay, iterDay.AddDays(1));
-            return timeSpan;
+            return GetTimeIntervalDuration(iterDay, iterDay.AddDays(1));
         }
 
 
         public TimeSpan GetTimeIntervalDuration(DateTime startTime, DateTime endTime)
         {
-            TimeSpan duration = new TimeSpan(0);
-
-            duration = TimeSpan.Zero;
+            TimeSpan duration = TimeSpan.Zero;
             try
             {
                 foreach (WorkTimeInterval w in _timeIntervals)
@@ -325,9 +319,7 @@ namespace WorkClock
 
         public TimeSpan GetDailyDuration(DateTime currentDate)
         {
-            TimeSpan duration = new TimeSpan(0);
-
-            duration = TimeSpan.Zero;
+            TimeSpan duration = TimeSpan.Zero;
             foreach (WorkTimeInterval w in _timeIntervals)
             {
                 // A closed interval within the day counts fully. One crossing midnight counts only
@@ -340,20 +332,17 @@ namespace WorkClock
                 else if (w.StartTime.Date != currentDate.Date
                         && w.StopTime.Date == currentDate.Date)
                 {
-                    TimeSpan tmp = WorkTimeInterval.GetWorkTimeDuration(currentDate.Date, w.StopTime);
-                    duration = duration.Add(tmp);
+                    duration = duration.Add(WorkTimeInterval.GetWorkTimeDuration(currentDate.Date, w.StopTime));
                 }
                 else if (w.StartTime.Date == currentDate.Date
                         && w.StopTime.Date != currentDate.Date)
                 {
-                    TimeSpan tmp = WorkTimeInterval.GetWorkTimeDuration(w.StartTime, currentDate.Date.AddDays(1));
-                    duration = duration.Add(tmp);
+                    duration = duration.Add(WorkTimeInterval.GetWorkTimeDuration(w.StartTime, currentDate.Date.AddDays(1)));
                 }
                 else if (w.StartTime.Date < currentDate.Date
                         && w.StopTime.Date > currentDate.Date)
                 {
-                    TimeSpan tmp = WorkTimeInterval.GetWorkTimeDuration(currentDate.Date, currentDate.Date.AddDays(1));
-                    duration = duration.Add(tmp);
+                    duration = duration.Add(WorkTimeInterval.GetWorkTimeDuration(currentDate.Date, currentDate.Date.AddDays(1)));
                 }
                 else if (w.StartTime == w.StopTime)              
                 {
@@ -361,13 +350,11 @@ namespace WorkClock
                     {
                         // An open interval begun on an earlier day counts from this day's
                         // midnight.
-                        TimeSpan tmp = WorkTimeInterval.GetWorkTimeDuration(currentDate.Date, currentDate);
-                        duration = duration.Add(tmp);
+                        duration = duration.Add(WorkTimeInterval.GetWorkTimeDuration(currentDate.Date, currentDate));
                     }
                     else if (w.StartTime.Date == currentDate.Date)
                     {
-                        TimeSpan tmp = WorkTimeInterval.GetWorkTimeDuration(w.StartTime, currentDate);
-                        duration = duration.Add(tmp);
+                        duration = duration.Add(WorkTimeInterval.GetWorkTimeDuration(w.StartTime, currentDate));
                     }
                 }
             }
@@ -377,13 +364,10 @@ namespace WorkClock
         //This constructor is for a new Task
         public WorkTask(string name, string description, DataSet database, int userid)
         {
-            _taskId = -1;
             DataRow newTask;
             // Both constructors start with a placeholder start time that the earliest interval,
             // loaded, added or started, replaces.
-            _statTime = DateTime.Parse(TimeSpan.Zero.ToString());
-            _started = false;
-
+            _startTime = DateTime.Parse(TimeSpan.Zero.ToString());
             _started = false;
             _taskName = name;
             _taskDescription = description;
@@ -410,17 +394,14 @@ namespace WorkClock
                             DataSet database
                             )
         {
-            _taskId = -1;
-            DataRow iTimeInterval;
             int timeIntervalId;
             DateTime startDate;
             DateTime endDate;
             int timeIntervalTaskId;
             int insertPos;
             WorkTimeInterval timeInterval;
-            _statTime = DateTime.Parse(TimeSpan.Zero.ToString());
+            _startTime = DateTime.Parse(TimeSpan.Zero.ToString());
 
-            _started = false;
             _started = false;
             _taskName = name;
             _taskDescription = description;
@@ -440,7 +421,7 @@ namespace WorkClock
                 if (_taskId == timeIntervalTaskId)
                 {
                     //make sure that the new interval does not overlapp
-					if(!this.IntervalOverlapps(startDate,endDate,out insertPos))
+					if(!this.IntervalOverlaps(startDate,endDate,out insertPos))
 					{
                     	timeInterval = new WorkTimeInterval(
                     	                                    timeIntervalId,
@@ -450,11 +431,11 @@ namespace WorkClock
                     	                                    _database);
 						
                     	// Inserting at the position found keeps the list in time order, which
-                    	// IntervalOverlapps relies on.
+                    	// IntervalOverlaps relies on.
                     	_timeIntervals.Insert(insertPos,timeInterval);
                     	// The earliest interval gives the task's start time.
                     	if (insertPos == 0)
-                    	    _statTime = timeInterval.StartTime;
+                    	    _startTime = timeInterval.StartTime;
 						//When you open a file the intervals come sorted by date
 						//So when you (insert the first item) it's always with stop
 						//time == start time, this is when you are recording
@@ -504,7 +485,7 @@ namespace WorkClock
         }
 
 		//assume the list is sorted
-		private bool IntervalOverlapps(DateTime start, DateTime end, out int pos)
+		private bool IntervalOverlaps(DateTime start, DateTime end, out int pos)
 		{
 			// Zero is the position used when the list is empty or the new interval ends before the
 			// first one begins.
@@ -567,7 +548,7 @@ namespace WorkClock
 			
 			// The caller gets false, and nothing is added, when the range overlaps existing time
 			// or falls after an open interval.
-			if(!IntervalOverlapps(startDate,endDate, out pos))
+			if(!IntervalOverlaps(startDate,endDate, out pos))
 			{
 				WorkTimeInterval newInterval = new WorkTimeInterval(_database,_taskId);
 				newInterval.StartTime = startDate;
@@ -577,7 +558,7 @@ namespace WorkClock
 				_timeIntervals.Insert(pos,newInterval);
 				// An interval added before all the others gives the task's start time.
 				if (pos == 0)
-					_statTime = startDate;
+					_startTime = startDate;
 				return true;
 			}
 			else
