@@ -17,7 +17,7 @@ namespace WorkClock
         private System.Windows.Forms.Label lbltaskName;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.ImageList imgList;
-        private System.Windows.Forms.OpenFileDialog ofdLinkTo;
+        private System.Windows.Forms.OpenFileDialog ofdOpen;
         private System.Drawing.Point prevLeftClick;
         private System.Windows.Forms.Label lblTime;
         private System.Windows.Forms.Label lblUsername;
@@ -44,7 +44,7 @@ namespace WorkClock
 		private System.Windows.Forms.MenuItem menuItemAboutTimeAware;
 	    private System.Windows.Forms.MenuItem menuItem1;
 	    private System.Windows.Forms.MenuItem menuItem2;
-	    private System.Windows.Forms.MenuItem menuItem3;
+	    private System.Windows.Forms.MenuItem menuItemBuyNow;
 	    private System.Windows.Forms.MenuItem menuItemHelpTopics;
 	    private void SizeSmall()
 		{
@@ -163,7 +163,7 @@ namespace WorkClock
             this.menuItem5 = new System.Windows.Forms.MenuItem();
             this.panel1 = new System.Windows.Forms.Panel();
             this.lblUsername = new System.Windows.Forms.Label();
-            this.ofdLinkTo = new System.Windows.Forms.OpenFileDialog();
+            this.ofdOpen = new System.Windows.Forms.OpenFileDialog();
             this.sfdSave = new System.Windows.Forms.SaveFileDialog();
             this.imgList = new System.Windows.Forms.ImageList(this.components);
             this.cntxMenu = new System.Windows.Forms.ContextMenu();
@@ -187,7 +187,7 @@ namespace WorkClock
             this.menuItemHelpTopics = new System.Windows.Forms.MenuItem();
             this.menuItem26 = new System.Windows.Forms.MenuItem();
             this.menuItemExit = new System.Windows.Forms.MenuItem();
-            this.menuItem3 = new System.Windows.Forms.MenuItem();
+            this.menuItemBuyNow = new System.Windows.Forms.MenuItem();
             this.panel1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -246,9 +246,9 @@ namespace WorkClock
             this.lblUsername.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.lblUsername.Visible = false;
             // 
-            // ofdLinkTo
+            // ofdOpen
             // 
-            this.ofdLinkTo.Filter = "XML Files (*.xml)|*.xml";
+            this.ofdOpen.Filter = "XML Files (*.xml)|*.xml";
             // 
             // sfdSave
             // 
@@ -374,7 +374,7 @@ namespace WorkClock
             // 
             this.menuItemHelp.Index = 13;
             this.menuItemHelp.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-                                                                                         this.menuItem3,
+                                                                                         this.menuItemBuyNow,
                                                                                          this.menuItemHelpTopics,
                                                                                          this.menuItemAboutTimeAware});
             this.menuItemHelp.Text = "Help";
@@ -402,11 +402,11 @@ namespace WorkClock
             this.menuItemExit.Text = "Exit";
             this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
             // 
-            // menuItem3
+            // menuItemBuyNow
             // 
-            this.menuItem3.Index = 0;
-            this.menuItem3.Text = "Buy now!";
-            this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
+            this.menuItemBuyNow.Index = 0;
+            this.menuItemBuyNow.Text = "Buy now!";
+            this.menuItemBuyNow.Click += new System.EventHandler(this.menuItemBuyNow_Click);
             // 
             // Form1
             // 
@@ -575,8 +575,8 @@ namespace WorkClock
                 int aiTime = _settings.IdleAlarmTime;
                 // IdleAlarmTime must be non-zero, since % by zero throws. The alarm sounds on each
                 // tick where the truncated idle time is a multiple of it, and never at zero idle.
-                int remnder = (idlSec % aiTime);
-                if (remnder == 0 && idlSec != 0)
+                int remainder = (idlSec % aiTime);
+                if (remainder == 0 && idlSec != 0)
                 {
                     // A configured sound file is used only if it is set and exists; otherwise the
                     // bundled alarm.wav is used, and if neither exists nothing plays. SND_ASYNC
@@ -692,7 +692,7 @@ namespace WorkClock
 		}
 		#endregion
 		
-		#region Support methods (2)
+		#region Stop prompt and task menu
 		
 		/// <summary>
 		/// Returns false only when the user picks Cancel. Yes stops every task and saves, and No
@@ -702,12 +702,12 @@ namespace WorkClock
 		{
 			if (_settings.AskToStopBeforeClosing)
 			{
-				bool somtasksAlive = false;
+				bool someTasksAlive = false;
 				foreach (WorkTask wt in _workManager.WorkTasks)
 				{
-					if (wt.Started) somtasksAlive = true;
+					if (wt.Started) someTasksAlive = true;
 				}
-				if (somtasksAlive)
+				if (someTasksAlive)
 				{
 					DialogResult dr = MessageBox.Show(this,
 						"There are tasks started. Do you want to stop them all before saving?","Question",
@@ -754,8 +754,8 @@ namespace WorkClock
             // Menu text is the task name plus either a trailing space or " (Started)", so cutting
             // at the last space gives the bare name even when the name has spaces. For example,
             // "Bug fix (Started)" gives "Bug fix" and "Bug fix " also gives "Bug fix".
-            WorkTask slctWt = _workManager.GetWorkTaskForName(mi.Text.Substring(0,mi.Text.LastIndexOf(' ')));
-			_workManager.CurrentWorkTask = slctWt;
+            WorkTask selectedTask = _workManager.GetWorkTaskForName(mi.Text.Substring(0,mi.Text.LastIndexOf(' ')));
+			_workManager.CurrentWorkTask = selectedTask;
 			this.UpdateTime();
         }
 
@@ -805,9 +805,9 @@ namespace WorkClock
             // The open file is saved before another one replaces it. Any dialog result other than
             // Cancel goes on to open the chosen file.
             this._workManager.SaveDataBase();
-            if (this.ofdLinkTo.ShowDialog(this) != DialogResult.Cancel)
+            if (this.ofdOpen.ShowDialog(this) != DialogResult.Cancel)
             {
-                this._workManager.OpenDataBase(this.ofdLinkTo.FileName,this._defaultUser);
+                this._workManager.OpenDataBase(this.ofdOpen.FileName,this._defaultUser);
                 this.UpdateTime();
             }
         }
@@ -893,7 +893,7 @@ namespace WorkClock
             System.Diagnostics.Process.Start(apPath + "\\" + helpFile);
 		}
 
-        private void menuItem3_Click(object sender, System.EventArgs e)
+        private void menuItemBuyNow_Click(object sender, System.EventArgs e)
         {
             string URLStart = URLReader.GetUrl("BUYLNK");
             if (URLStart!=null)  System.Diagnostics.Process.Start(URLStart);
