@@ -48,7 +48,7 @@ namespace WorkClock
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.Panel pnlBar;
         private System.Windows.Forms.Button btnBrowse;
-        private System.Windows.Forms.Button btnBowseAlarmFile;
+        private System.Windows.Forms.Button btnBrowseAlarmFile;
         private System.Windows.Forms.Button btnPlayWav;
         private System.Windows.Forms.Label lbl2;
         private System.Windows.Forms.Label lbl5;
@@ -85,14 +85,14 @@ namespace WorkClock
             {
                 nudIdleTime.Enabled = true;
                 lblIdleTime.Enabled = true;
-                btnBowseAlarmFile.Enabled = true;
+                btnBrowseAlarmFile.Enabled = true;
                 tbAlarmFile.Enabled = true;
                 lblAlarmFile.Enabled = true;
                 btnPlayWav.Enabled = true;
             }
             else
             {
-                btnBowseAlarmFile.Enabled = false;
+                btnBrowseAlarmFile.Enabled = false;
                 tbAlarmFile.Enabled = false;
                 lblAlarmFile.Enabled = false;
                 nudIdleTime.Enabled = false;
@@ -103,7 +103,7 @@ namespace WorkClock
             // The time is kept in milliseconds and shown in minutes, for example 300000 becomes 5.
             // NumericUpDown.Value throws unless the result lies within 1 to 35791, so the stored
             // time must be at least one minute.
-            nudIdleTime.Value = Convert.ToInt32(_settings.IdleAlarmTime / 60000);
+            nudIdleTime.Value = _settings.IdleAlarmTime / 60000;
             cbAskToStopBeforeClose.Checked = _settings.AskToStopBeforeClosing;
             cbStopBeforeStart.Checked = _settings.AllowOneRunningTask;
             // Color.FromArgb with three arguments gives an opaque colour. It throws
@@ -193,7 +193,7 @@ namespace WorkClock
             this.lblIdleTime = new System.Windows.Forms.Label();
             this.lblAlarmFile = new System.Windows.Forms.Label();
             this.btnPlayWav = new System.Windows.Forms.Button();
-            this.btnBowseAlarmFile = new System.Windows.Forms.Button();
+            this.btnBrowseAlarmFile = new System.Windows.Forms.Button();
             this.tbAlarmFile = new System.Windows.Forms.TextBox();
             this.nudIdleTime = new System.Windows.Forms.NumericUpDown();
             this.cbEnableAlarmTime = new System.Windows.Forms.CheckBox();
@@ -538,7 +538,7 @@ namespace WorkClock
             this.pnlBackgroundColorStarted.Name = "pnlBackgroundColorStarted";
             this.pnlBackgroundColorStarted.Size = new System.Drawing.Size(32, 16);
             this.pnlBackgroundColorStarted.TabIndex = 0;
-            this.pnlBackgroundColorStarted.Click += new System.EventHandler(this.panel2_Click);
+            this.pnlBackgroundColorStarted.Click += new System.EventHandler(this.pnlBackgroundColorStarted_Click);
             // 
             // tabPage3
             // 
@@ -546,7 +546,7 @@ namespace WorkClock
             this.tabPage3.Controls.Add(this.lblIdleTime);
             this.tabPage3.Controls.Add(this.lblAlarmFile);
             this.tabPage3.Controls.Add(this.btnPlayWav);
-            this.tabPage3.Controls.Add(this.btnBowseAlarmFile);
+            this.tabPage3.Controls.Add(this.btnBrowseAlarmFile);
             this.tabPage3.Controls.Add(this.tbAlarmFile);
             this.tabPage3.Controls.Add(this.nudIdleTime);
             this.tabPage3.Controls.Add(this.cbEnableAlarmTime);
@@ -584,15 +584,15 @@ namespace WorkClock
             this.btnPlayWav.UseVisualStyleBackColor = true;
             this.btnPlayWav.Click += new System.EventHandler(this.btnPlayWav_Click);
             // 
-            // btnBowseAlarmFile
+            // btnBrowseAlarmFile
             // 
-            this.btnBowseAlarmFile.Location = new System.Drawing.Point(279, 80);
-            this.btnBowseAlarmFile.Name = "btnBowseAlarmFile";
-            this.btnBowseAlarmFile.Size = new System.Drawing.Size(35, 20);
-            this.btnBowseAlarmFile.TabIndex = 7;
-            this.btnBowseAlarmFile.Text = "...";
-            this.btnBowseAlarmFile.UseVisualStyleBackColor = true;
-            this.btnBowseAlarmFile.Click += new System.EventHandler(this.btnBowseAlarmFile_Click);
+            this.btnBrowseAlarmFile.Location = new System.Drawing.Point(279, 80);
+            this.btnBrowseAlarmFile.Name = "btnBrowseAlarmFile";
+            this.btnBrowseAlarmFile.Size = new System.Drawing.Size(35, 20);
+            this.btnBrowseAlarmFile.TabIndex = 7;
+            this.btnBrowseAlarmFile.Text = "...";
+            this.btnBrowseAlarmFile.UseVisualStyleBackColor = true;
+            this.btnBrowseAlarmFile.Click += new System.EventHandler(this.btnBrowseAlarmFile_Click);
             // 
             // tbAlarmFile
             // 
@@ -692,7 +692,7 @@ namespace WorkClock
         /// Apply, so cancelling the colour dialog leaves both untouched. The other colour panels
         /// follow the same pattern.
         /// </summary>
-        private void panel2_Click(object sender, System.EventArgs e)
+        private void pnlBackgroundColorStarted_Click(object sender, System.EventArgs e)
         {
             colorDialog1.Color = pnlBackgroundColorStarted.BackColor;
             if(colorDialog1.ShowDialog(this) == DialogResult.OK)
@@ -850,14 +850,14 @@ namespace WorkClock
             {
                 nudIdleTime.Enabled = true;
                 lblIdleTime.Enabled = true;
-                btnBowseAlarmFile.Enabled = true;
+                btnBrowseAlarmFile.Enabled = true;
                 tbAlarmFile.Enabled = true;
                 lblAlarmFile.Enabled = true;
                 btnPlayWav.Enabled = true;
             }
             else
             {
-                btnBowseAlarmFile.Enabled = false;
+                btnBrowseAlarmFile.Enabled = false;
                 tbAlarmFile.Enabled = false;
                 lblAlarmFile.Enabled = false;
                 nudIdleTime.Enabled = false;
@@ -927,7 +927,7 @@ namespace WorkClock
             }
         }
 
-        private void btnBowseAlarmFile_Click(object sender, System.EventArgs e)
+        private void btnBrowseAlarmFile_Click(object sender, System.EventArgs e)
         {
             openFileDialog1.Filter ="WAV Files (*.wav)|*.wav";
             if(openFileDialog1.ShowDialog(this)==DialogResult.OK)
@@ -939,12 +939,12 @@ namespace WorkClock
 
         private void btnPlayWav_Click(object sender, System.EventArgs e)
         {
-            PlayWav _player = new PlayWav();
+            PlayWav player = new PlayWav();
             // Plays the path currently in the text box, so the sound can be heard before it is
             // applied. The flags follow the Win32 PlaySound names: treat the string as a file
             // name, return without waiting, and play nothing rather than the system default sound
             // when the file cannot be played.
-            _player.Play(tbAlarmFile.Text, _player.SND_ASYNC|_player.SND_NODEFAULT|_player.SND_FILENAME);
+            player.Play(tbAlarmFile.Text, player.SND_ASYNC|player.SND_NODEFAULT|player.SND_FILENAME);
         }
         
     }
