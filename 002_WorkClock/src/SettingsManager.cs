@@ -171,7 +171,7 @@ namespace WorkClock
 		public string WindowSize{
 			get{ return GetValue(_windowSize); }
 			set{ 
-				SetValue(_windowSize, value.ToString()); 
+				SetValue(_windowSize, value); 
 				SaveSettings();
 			}
 		}
@@ -179,7 +179,7 @@ namespace WorkClock
 		public string IdleAlarmTimeFile{
 			get{ return GetValue(_idleAlarmTimeFile); }
 			set{ 
-				SetValue(_idleAlarmTimeFile, value.ToString()); 
+				SetValue(_idleAlarmTimeFile, value); 
 				SaveSettings();
 			}
 		}

@@ -1,5 +1,3 @@
-using System.Data.SqlClient;
-
 namespace WorkClock
 {
     //This class holds user info
