@@ -364,6 +364,9 @@ namespace WorkClock.Tests
                 }
                 finally { form.Close(); }
             });
+            // The alarm plays on a thread of its own, which may reach the device after the close.
+            for (int i = 0; i < 50 && !(File.Exists(output) && new FileInfo(output).Length > 0); i++)
+                System.Threading.Thread.Sleep(100);
             byte[] written = File.ReadAllBytes(output);
             byte[] alarm = File.ReadAllBytes(Path.Combine(Application.StartupPath, "alarms", "alarm.wav"));
             Assert.NotEmpty(written);
